@@ -1,0 +1,5 @@
+namespace SweepTheWpf {
+    
+    public partial class App : System.Windows.Application {
+    }
+}
