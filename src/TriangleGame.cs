@@ -189,8 +189,9 @@ namespace SweepTheWpf
         /// </summary>
         private void AddMines()
         {
-            // The loop runs exactly _numMines times. A pick that lands on a slot with no triangle
-            // is retried through i--, so it does not count.
+            // The loop runs exactly _numMines times. A pick that lands on a slot with no triangle,
+            // or on a triangle that already holds a mine, is retried through i--, so it does not
+            // count.
             for (var i = 0; i < _numMines; i++)
             {
                 // Determine the location for the mine randomly
@@ -206,15 +207,14 @@ namespace SweepTheWpf
                 var tri = _board.Find(s => s.HorizontalIndex == xIndex && s.VerticalIndex == yIndex && s.SplitIndex == splitIndex);
                 // Find returns null for the slots LoadBoard left out, namely split 0 at i = 0 on
                 // even rows and split 1 at the last column on odd rows.
-                if (tri != null)
+                if (tri != null && !tri.ContainsMine)
                 {
-                    // If the triangle exits, check if there already is a mine on it. If there is not, set a mine on it!
-                    if (!tri.ContainsMine)
-                        tri.AddMine();
+                    // If the triangle exits and there is not a mine on it yet, set a mine on it!
+                    tri.AddMine();
                 }
                 else
                 {
-                    // if the triangle doesn't exist, reduce of counter by one.
+                    // if the triangle doesn't exist or already holds a mine, reduce of counter by one.
                     i--;
                 }
             }
@@ -627,9 +627,9 @@ namespace SweepTheWpf
                         ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex && s.VerticalIndex == yIndex && s.SplitIndex == 0));
                         // This table is the neighbour set for split 1 tiles on even rows. It must
                         // match the first table in AddNumbering.
-                        ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex && s.VerticalIndex == yIndex && s.SplitIndex == 1));
+                        ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex -1 && s.VerticalIndex == yIndex && s.SplitIndex == 1));
                         ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex -1 && s.VerticalIndex == yIndex+1 && s.SplitIndex == 1));
-                        ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex -1 && s.VerticalIndex == yIndex && s.SplitIndex == 0));
+                        ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex+1 && s.VerticalIndex == yIndex && s.SplitIndex == 0));
                         ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex+1 && s.VerticalIndex == yIndex && s.SplitIndex == 1));
                         ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex+1 && s.VerticalIndex == yIndex-1 && s.SplitIndex == 0));
                         ClearTriangle(_board.Find(s => s.HorizontalIndex == xIndex && s.VerticalIndex == yIndex+1 && s.SplitIndex == 0));
