@@ -250,7 +250,7 @@ namespace SweepTheWpf
                 {
                     _numMinesRemaining--;
                 }
-                else if (_numMinesRemaining == 0)
+                if (_numMinesRemaining == 0)
                 {
                     _parentWindow.Win_Game();
                     _gameover = true;
@@ -287,10 +287,8 @@ namespace SweepTheWpf
                 var xindex = areaList[i].HorizontalIndex;
                 var yindex = areaList[i].VerticalIndex;
                 var hex = GetHexagon(xindex, yindex - 1);
-                if (hex != null)
+                if (hex != null && !hex.Flagged)
                 {
-                    // Flagged cells are not checked here, so the fill can uncover them while their
-                    // flag count stays unchanged.
                     if (hex.AdjacentMines == 0 && !hex.Clicked)
                     {
                         hex.Click();
@@ -307,7 +305,7 @@ namespace SweepTheWpf
                 }
 
                 hex = GetHexagon(xindex, yindex + 1);
-                if (hex != null)
+                if (hex != null && !hex.Flagged)
                 {
                     if (hex.AdjacentMines == 0 && !hex.Clicked)
                     {
@@ -323,7 +321,7 @@ namespace SweepTheWpf
                 }
 
                 hex = GetHexagon(xindex - 1, yindex);
-                if (hex != null)
+                if (hex != null && !hex.Flagged)
                 {
                     if (hex.AdjacentMines == 0 && !hex.Clicked)
                     {
@@ -339,7 +337,7 @@ namespace SweepTheWpf
                 }
 
                 hex = GetHexagon(xindex + 1, yindex);
-                if (hex != null)
+                if (hex != null && !hex.Flagged)
                 {
                     if (hex.AdjacentMines == 0 && !hex.Clicked)
                     {
@@ -359,7 +357,7 @@ namespace SweepTheWpf
                     yindex = yindex - 1;
 
                     hex = GetHexagon(xindex - 1, yindex);
-                    if (hex != null)
+                    if (hex != null && !hex.Flagged)
                     {
                         if (hex.AdjacentMines == 0 && !hex.Clicked)
                         {
@@ -375,7 +373,7 @@ namespace SweepTheWpf
                     }
 
                     hex = GetHexagon(xindex + 1, yindex);
-                    if (hex != null)
+                    if (hex != null && !hex.Flagged)
                     {
                         if (hex.AdjacentMines == 0 && !hex.Clicked)
                         {
@@ -395,7 +393,7 @@ namespace SweepTheWpf
                     yindex = yindex + 1;
 
                     hex = GetHexagon(xindex - 1, yindex);
-                    if (hex != null)
+                    if (hex != null && !hex.Flagged)
                     {
                         if (hex.AdjacentMines == 0 && !hex.Clicked)
                         {
@@ -411,7 +409,7 @@ namespace SweepTheWpf
                     }
 
                     hex = GetHexagon(xindex + 1, yindex);
-                    if (hex != null)
+                    if (hex != null && !hex.Flagged)
                     {
                         if (hex.AdjacentMines == 0 && !hex.Clicked)
                         {

@@ -214,13 +214,11 @@ namespace SweepTheWpf
 				{
 					_numMinesRemaining--;
 				}
-				else
+
+				if (_numMinesRemaining == 0)
 				{
-					if (_numMinesRemaining == 0)
-					{
-						_parentWindow.Win_Game();
-						_gameover = true;
-					}
+					_parentWindow.Win_Game();
+					_gameover = true;
 				}
 
 				// With 10 mines and 3 flags this shows "7/10". It goes negative if more flags than

@@ -572,7 +572,7 @@ namespace SweepTheWpf
                 // counter and this count can differ.
                 if (tri.ContainsMine)
                     _numMinesRemaining--;
-                else if (_numMinesRemaining == 0)
+                if (_numMinesRemaining == 0)
                 {
                     _parentWindow.Win_Game();
                     _gameover = true;
@@ -697,8 +697,8 @@ namespace SweepTheWpf
         private void ClearTriangle(Triangle tri)
         {
             // Neighbour lookups return null past the board edges and at the missing corner slots,
-            // so a null is skipped rather than treated as an error.
-            if (tri == null) return;
+            // so a null is skipped rather than treated as an error. Flagged tiles are left covered.
+            if (tri == null || tri.Flagged) return;
             // Only unclicked zero tiles are queued. They are marked clicked before being added,
             // which keeps a tile from being queued twice and lets the flood end.
             if (tri.AdjacentMines == 0 && !tri.Clicked)
