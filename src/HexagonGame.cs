@@ -62,18 +62,18 @@ namespace SweepTheWpf
 
         private void CreateBrushes()
         {
-            _mineBrush = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_hit.png", UriKind.Relative)) };
-            _squareBrush  = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square.png", UriKind.Relative)) };
-            _emptyBrush = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_empty.png", UriKind.Relative)) };
-            _nearBrush1 = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_one.png", UriKind.Relative)) };
-            _nearBrush2 = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_two.png", UriKind.Relative)) };
-            _nearBrush3 = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_three.png", UriKind.Relative)) };
-            _nearBrush4 = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_four.png", UriKind.Relative)) };
-            _nearBrush5 = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_five.png", UriKind.Relative)) };
-            _nearBrush6 = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_six.png", UriKind.Relative)) };
-            _nearBrush7 = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_seven.png", UriKind.Relative)) };
-            _nearBrush8 = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_eight.png", UriKind.Relative)) };
-            _flagBrush = new ImageBrush { ImageSource = (ImageSource)new BitmapImage(new Uri(@"Resources\square_Flag.png", UriKind.Relative)) };
+            _mineBrush = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_hit.png", UriKind.Relative)) };
+            _squareBrush = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square.png", UriKind.Relative)) };
+            _emptyBrush = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_empty.png", UriKind.Relative)) };
+            _nearBrush1 = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_one.png", UriKind.Relative)) };
+            _nearBrush2 = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_two.png", UriKind.Relative)) };
+            _nearBrush3 = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_three.png", UriKind.Relative)) };
+            _nearBrush4 = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_four.png", UriKind.Relative)) };
+            _nearBrush5 = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_five.png", UriKind.Relative)) };
+            _nearBrush6 = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_six.png", UriKind.Relative)) };
+            _nearBrush7 = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_seven.png", UriKind.Relative)) };
+            _nearBrush8 = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_eight.png", UriKind.Relative)) };
+            _flagBrush = new ImageBrush { ImageSource = new BitmapImage(new Uri(@"Resources\square_Flag.png", UriKind.Relative)) };
         }
 
         /// <summary>
@@ -173,8 +173,8 @@ namespace SweepTheWpf
                         Canvas.SetTop(hex, (j * 18) + 11);
                         Canvas.SetLeft(hex, (i * 15) + 20);
                     }
-                    var testh = _board.Find(s => s.HorizontalIndex == i && s.VerticalIndex == j);
-                    testh.SetHexagon(hex);
+                    var hexagon = _board.Find(s => s.HorizontalIndex == i && s.VerticalIndex == j);
+                    hexagon.SetHexagon(hex);
                     _parentWindow.canvas1.Children.Add(hex);
                 }
             }
@@ -228,8 +228,8 @@ namespace SweepTheWpf
                 // count relies on every revealed cell having Click called on it.
                 AdjMines(square);
 
-                var check = _board.FindAll(s => !s.Clicked);
-                if (check.Count == _numMines)
+                var unclicked = _board.FindAll(s => !s.Clicked);
+                if (unclicked.Count == _numMines)
                 {
                     _gameover = true;
                     _parentWindow.Win_Game();
@@ -432,8 +432,7 @@ namespace SweepTheWpf
         /// </summary>
         private Hexagon GetHexagon(int xIndex, int yIndex)
         {
-            var temp = _board.Find(s => s.HorizontalIndex == xIndex && s.VerticalIndex == yIndex);
-            return temp == null ? null : temp;
+            return _board.Find(s => s.HorizontalIndex == xIndex && s.VerticalIndex == yIndex);
         }
 
         /// <summary>

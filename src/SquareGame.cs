@@ -290,10 +290,9 @@ namespace SweepTheWpf
 						break;
 					}
 				}
-				var m = j;
 				for (int l = (k - 1); l >= 0; l--)
 				{
-					var square = GetSquare(m, l);
+					var square = GetSquare(j, l);
 					if (square.AdjacentMines == 0 && !square.Clicked)
 					{
 						square.Click();
@@ -309,7 +308,7 @@ namespace SweepTheWpf
 				}
 				for (int l = (k + 1); l < _gameHeight; l++)
 				{
-					var square = GetSquare(m, l);
+					var square = GetSquare(j, l);
 					if (square.AdjacentMines == 0 && !square.Clicked)
 					{
 						square.Click();

@@ -421,7 +421,7 @@ namespace SweepTheWpf
                     }
                 }
                 // The most important restriction in this project is the NO NULL TRIANGLE RULE: NO NULL TRIANGLE SHALL EXIST!
-                foreach (var tTriangle in adjTriangleList.Where(tTriangle => !(tTriangle == null)))
+                foreach (var tTriangle in adjTriangleList.Where(tTriangle => tTriangle != null))
                     tTriangle.AddAdjacentMine();
             }
         }
@@ -542,8 +542,8 @@ namespace SweepTheWpf
                 // The game is won when exactly the mine tiles are left unclicked. For example, a
                 // board of 76 triangles with 10 mines is won after 66 reveals. Flags play no part
                 // in this check.
-                var clearCount = _board.FindAll(s => !s.Clicked);
-                if (clearCount.Count == _numMines)
+                var unclicked = _board.FindAll(s => !s.Clicked);
+                if (unclicked.Count == _numMines)
                 {
                    
                     _gameover = true;
