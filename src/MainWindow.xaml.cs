@@ -69,7 +69,7 @@ namespace SweepTheWpf {
                         + 25);
             // The window is never narrower than 255, so the two counter boxes stay readable on
             // small boards.
-            if ((this.canvas1.Width < 255)) {
+            if (this.canvas1.Width < 255) {
                 this.stackPanel1.Width = 255;
                 this.Width = 255;
             }

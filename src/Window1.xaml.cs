@@ -10,7 +10,7 @@ namespace SweepTheWpf {
         /// </summary>
         public Window1(object parent, int prevWidth, int prevHeight, int prevMines) {
             this.InitializeComponent();
-            _parent = ((MainWindow)(parent));
+            _parent = (MainWindow)parent;
             this.textBox1.Text = System.Convert.ToString(prevWidth);
             this.textBox2.Text = System.Convert.ToString(prevHeight);
             this.textBox3.Text = System.Convert.ToString(prevMines);
@@ -21,22 +21,22 @@ namespace SweepTheWpf {
         /// field is partly used.
         /// </summary>
         private void Button1Click(object sender, System.Windows.RoutedEventArgs e) {
-            (this._parent).GameWidth = System.Convert.ToInt32(this.textBox1.Text);
-            (this._parent).GameHeight = System.Convert.ToInt32(this.textBox2.Text);
-            (this._parent).NumMines = System.Convert.ToInt32(this.textBox3.Text);
-            if ((this.radioButton1.IsChecked == true)) {
-                (this._parent).RunTriangleGame();
+            this._parent.GameWidth = System.Convert.ToInt32(this.textBox1.Text);
+            this._parent.GameHeight = System.Convert.ToInt32(this.textBox2.Text);
+            this._parent.NumMines = System.Convert.ToInt32(this.textBox3.Text);
+            if (this.radioButton1.IsChecked == true) {
+                this._parent.RunTriangleGame();
             }
             else {
-                if ((this.radioButton2.IsChecked == true)) {
-                    (this._parent).RunSquareGame();
+                if (this.radioButton2.IsChecked == true) {
+                    this._parent.RunSquareGame();
                 }
                 else {
-                    if ((this.radioButton3.IsChecked == true)) {
+                    if (this.radioButton3.IsChecked == true) {
                     }
                     else {
-                        if ((this.radioButton4.IsChecked == true)) {
-                            (this._parent).RunHexagonGame();
+                        if (this.radioButton4.IsChecked == true) {
+                            this._parent.RunHexagonGame();
                         }
                     }
                 }
